@@ -37,7 +37,7 @@ namespace ClassLibrary
             m_strLykilord = row["Lykilord"].ToString();
             m_strKennitala = row["Kennitala"].ToString();
             m_strFulltNafn = row["Nafn"].ToString();
-            m_strSimi = row["Símar"].ToString();
+            m_strSimi = row["Simi"].ToString();
             m_strNetfang = row["Netfang"].ToString();
             m_iRettindi = Convert.ToInt32(row["Rettindi"]);
             m_bVirkur = Convert.ToBoolean(row["Virkur"]);
@@ -205,9 +205,7 @@ namespace ClassLibrary
             RD = m_tenging.CreateParameter(OdbcSkipun, "rettindi", m_iRettindi, OdbcType.VarChar);
             RD = m_tenging.CreateParameter(OdbcSkipun, "virkur", m_bVirkur, OdbcType.VarChar);
             RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_skraning", m_iSíðastaSkráning, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_leit", m_strSíðastaLeit, OdbcType.VarChar);
 
-            RD = m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);
 
            try
             {
@@ -217,6 +215,8 @@ namespace ClassLibrary
                 }
                 catch
                 {
+                    RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_leit", m_strSíðastaLeit, OdbcType.VarChar);
+                    RD = m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);
                     OdbcSkipun.CommandText = "UPDATE notendalisti SET id=?, notendanafn=?, lykilord=?, kennitala=?, nafn=?, Simi=?, netfang=?, rettindi=?, virkur=?, sidasta_skraning=?, sidasta_leit=? WHERE id = ?";
                     OdbcSkipun.ExecuteNonQuery();
                 }
