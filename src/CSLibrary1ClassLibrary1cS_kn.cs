@@ -52,7 +52,7 @@ namespace ClassLibrary
         public static DataTable sækjaBæjarlista(int iSóknarID)
         {
             string strSQL = string.Format("SELECT * " +
-                                          "FROM baejarlisti b " +
+                                          "FROM baejalisti b " +
                                           "WHERE b.sokn={0} " +
                                           "ORDER BY b.heiti", iSóknarID);
             DataTable dtbBæjarlisti = m_tenging.LoadDataTable(strSQL, "Bæjarlisti");

@@ -46,7 +46,6 @@ namespace ClassLibrary
             {
                 id = Convert.ToInt32(dtbHreppur.Rows[0]["id"]);
                 heiti = Convert.ToString(dtbHreppur.Rows[0]["heiti"]);
-                sýslaID = Convert.ToInt32(dtbHreppur.Rows[0]["hreppur"]);
                 sýslaID = Convert.ToInt32(dtbHreppur.Rows[0]["sysla"]);               
             }               
             else

@@ -50,7 +50,7 @@ namespace ClassLibrary
             }
             public static int sækjaID(string strHeiti, string strTegundMáls) 
             {
-                string sSQLStrengur = String.Format("SELECT id FROM atridisord a, tegundir_mala t WHERE a.heiti='{0}' AND a.tegund_mals=t.id AND t.heiti='{1}'", textiÍSQL(strHeiti), textiÍSQL(strTegundMáls));
+                string sSQLStrengur = String.Format("SELECT a.id FROM atridisord a, tegundir_mala t WHERE a.heiti='{0}' AND a.tegund_mals=t.id AND t.heiti='{1}'", textiÍSQL(strHeiti), textiÍSQL(strTegundMáls));
                 return m_tenging.LoadInt(sSQLStrengur);
             }
             public static string sækjaHeiti(int iAtriðisorðID) 
