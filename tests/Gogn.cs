@@ -22,6 +22,13 @@ namespace ClassLibrary.Tests
             return tenging.LoadInt("SELECT MAX(id) FROM " + strTafla);
         }
 
+        public static int NýBók()
+        {
+            cDómabók bok = new cDómabók { heiti = Nýtt("Dómabók"), auðkenni = Nýtt("AUÐ") };
+            bok.Vista("prófari", "prófsett");
+            return bok.id;
+        }
+
         public static DataTable Idtafla(params int[] aId)
         {
             DataTable dtbTafla = new DataTable();
