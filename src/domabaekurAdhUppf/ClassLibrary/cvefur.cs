@@ -76,7 +76,7 @@ namespace ClassLibrary
         /// <param name="iDómabókafærsluID"></param>
         public void sækjaDómabókafærslu(int iDómabókafærsluID)
         {
-            string strSQL = string.Format("SELECT df.*, d.auðkenni FROM domabokafaerslur df, domabaekur d WHERE df.domabok=d.id and df.id={0}", iDómabókafærsluID);
+            string strSQL = string.Format("SELECT df.*, d.auðkenni FROM domabokafaerslur df, domabaekur d WHERE df.id_domabok=d.id and df.id={0}", iDómabókafærsluID);
 
             System.Data.DataTable dtbFærsla = m_tenging.LoadDataTable(strSQL, "Dómabókafærsla");
 
