@@ -206,7 +206,6 @@ namespace ClassLibrary
             RD = m_tenging.CreateParameter(OdbcSkipun, "virkur", m_bVirkur, OdbcType.VarChar);
             RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_skraning", m_iSíðastaSkráning, OdbcType.VarChar);
 
-
            try
             {
                 try
