@@ -187,7 +187,7 @@ namespace ClassLibrary.Tests
 
             DataTable dtbHreppar = cVefur.SækjaHreppi(iSýsla);
             Assert.Equal(new[] { iHreppur }, idListi(dtbHreppar));
-            Assert.Equal(new cTengingMySQL(true).LoadString("SELECT heiti FROM syslulisti WHERE id=" + iSýsla), dtbHreppar.Rows[0]["sysluheiti"]);
+            Assert.Equal(Gögn.Vefur.LoadString("SELECT heiti FROM syslulisti WHERE id=" + iSýsla), dtbHreppar.Rows[0]["sysluheiti"]);
             Assert.Contains(iHreppur, idListi(cVefur.SækjaAllaHreppi()));
             Assert.Contains(iTegund, idListi(cVefur.sækjaAllarTegundirMála()));
             DataTable dtbOrð = cVefur.sækjaAtriðisorð(iTegund);
