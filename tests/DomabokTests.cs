@@ -40,7 +40,7 @@ namespace ClassLibrary.Tests
         public void B2_ListarDomaboka()
         {
             string strDomSatt = Gögn.Nýtt("B2");
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'" + Gögn.Nýtt("Sýsla") + "'");
+            int iSýsla = Gögn.NýSýsla(Gögn.Nýtt("Sýsla"));
             cDómabók gátuð = new cDómabók { heiti = Gögn.Nýtt("Gátuð"), gátun = 1 };
             gátuð.Vista("prófari", strDomSatt);
             cDómabók áVef = new cDómabók { heiti = Gögn.Nýtt("Á vef"), vefur = 1 };

@@ -47,7 +47,7 @@ namespace ClassLibrary.Tests
         public void E2_TengjaFaersluVidSyslurHreppaBaeiOgAtridisord()
         {
             string strSýsla = Gögn.Nýtt("Árnessýsla");
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'" + strSýsla + "'");
+            int iSýsla = Gögn.NýSýsla(strSýsla);
             string strHreppur = Gögn.Nýtt("Grímsneshreppur");
             int iHreppur = Gögn.Skrá(Gögn.Aðal, "hreppalisti", "heiti, sysla", string.Format("'{0}', {1}", strHreppur, iSýsla));
             cBær bær = new cBær { heiti = Gögn.Nýtt("Búrfell"), hreppaID = iHreppur, sýsluID = iSýsla };
@@ -79,7 +79,7 @@ namespace ClassLibrary.Tests
         {
             int iBók = Gögn.NýBók();
             cDómabókafærsla færsla = nýFærsla(iBók, "E4");
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'Kjósarsýsla'");
+            int iSýsla = Gögn.NýSýsla("Kjósarsýsla");
             færsla.vistaSýslur(Gögn.Idtafla(iSýsla));
             cDómabókafærsla.VistaMyndir(færsla.id, "mynd1.jpg");
 

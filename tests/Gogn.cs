@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using ClassLibrary;
 
 namespace ClassLibrary.Tests
@@ -20,6 +21,16 @@ namespace ClassLibrary.Tests
         {
             tenging.ExecuteSQL(string.Format("INSERT INTO {0} ({1}) VALUES ({2})", strTafla, strDálkar, strGildi));
             return tenging.LoadInt("SELECT MAX(id) FROM " + strTafla);
+        }
+
+        public static int NýSýsla(string strHeiti)
+        {
+            return Skrá(Aðal, "syslulisti", "heiti", "'" + strHeiti + "'");
+        }
+
+        public static int[] IdListi(DataTable dtbTafla)
+        {
+            return dtbTafla.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["id"])).ToArray();
         }
 
         public static int NýBók()

@@ -22,7 +22,7 @@ namespace ClassLibrary.Tests
         {
             iBók = Gögn.NýBók();
             int iÖnnurBók = Gögn.NýBók();
-            iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'Sýsla'");
+            iSýsla = Gögn.NýSýsla("Sýsla");
             iHreppur = Gögn.Skrá(Gögn.Aðal, "hreppalisti", "heiti, sysla", "'Hreppur', " + iSýsla);
             iTegund1 = Gögn.Skrá(Gögn.Aðal, "tegundir_mala", "heiti", "'Tegund 1'");
             iTegund2 = Gögn.Skrá(Gögn.Aðal, "tegundir_mala", "heiti", "'Tegund 2'");
@@ -68,7 +68,7 @@ namespace ClassLibrary.Tests
             DataTable dtbNiðurstöður = cDómabókafærsla.LeitaAdFærslum(iBók, iSýsla, iHreppur, iTegund, iOrð, iFrá, iTil, strOrð, bHástafir, bOg, bRegExp,
                 strSkráðFrá, strSkráðTil, bMálsaðilar, bÞingstaður, bSvæði, bBæir, bSkráðAf, strSkráðAf, bInntak, bAth, bGögn, bAthugun, bÓgátað,
                 strDomSatt ?? m_strDomSatt);
-            return dtbNiðurstöður.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["id"])).OrderBy(i => i).ToArray();
+            return Gögn.IdListi(dtbNiðurstöður).OrderBy(i => i).ToArray();
         }
 
         [Fact]

@@ -12,11 +12,6 @@ namespace ClassLibrary.Tests
             return dtbTafla.Select("id=" + iId).Length > 0;
         }
 
-        private static int nýSýsla(string strHeiti)
-        {
-            return Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'" + strHeiti + "'");
-        }
-
         private static int nýrHreppur(string strHeiti, int iSýsla)
         {
             return Gögn.Skrá(Gögn.Aðal, "hreppalisti", "heiti, sysla", string.Format("'{0}', {1}", strHeiti, iSýsla));
@@ -28,7 +23,7 @@ namespace ClassLibrary.Tests
             string strSýsla = Gögn.Nýtt("Árnessýsla");
             string strSókn = Gögn.Nýtt("Skálholtssókn");
             string strHreppur = Gögn.Nýtt("Biskupstungnahreppur");
-            int iSýsla = nýSýsla(strSýsla);
+            int iSýsla = Gögn.NýSýsla(strSýsla);
             int iSókn = Gögn.Skrá(Gögn.Aðal, "soknalisti", "heiti", "'" + strSókn + "'");
             int iHreppur = nýrHreppur(strHreppur, iSýsla);
             int iBær = Gögn.Skrá(Gögn.Aðal, "baejalisti", "heiti, hreppur, sysla, sokn", string.Format("'Höfði', {0}, {1}, {2}", iHreppur, iSýsla, iSókn));
@@ -62,9 +57,9 @@ namespace ClassLibrary.Tests
         [Fact]
         public void R1_HrepparEngrarEinnarEdaFleiriSyslna()
         {
-            int iSýsla1 = nýSýsla(Gögn.Nýtt("Sýsla"));
-            int iSýsla2 = nýSýsla(Gögn.Nýtt("Sýsla"));
-            int iSýsla3 = nýSýsla(Gögn.Nýtt("Sýsla"));
+            int iSýsla1 = Gögn.NýSýsla(Gögn.Nýtt("Sýsla"));
+            int iSýsla2 = Gögn.NýSýsla(Gögn.Nýtt("Sýsla"));
+            int iSýsla3 = Gögn.NýSýsla(Gögn.Nýtt("Sýsla"));
             int iHreppur1 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla1);
             int iHreppur2 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla2);
             int iHreppur3 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla3);
@@ -185,7 +180,7 @@ namespace ClassLibrary.Tests
         [Fact]
         public void R4_Thinghaldsstadir()
         {
-            int iSýsla = nýSýsla(Gögn.Nýtt("Rangárvallasýsla"));
+            int iSýsla = Gögn.NýSýsla(Gögn.Nýtt("Rangárvallasýsla"));
             int iHreppur = nýrHreppur(Gögn.Nýtt("Fljótshlíð"), iSýsla);
             cÞinghaldsstaður staður = new cÞinghaldsstaður();
             staður.heiti = Gögn.Nýtt("Hlíðarendi");
@@ -223,7 +218,7 @@ namespace ClassLibrary.Tests
         [Fact]
         public void R5_Baeir()
         {
-            int iSýsla = nýSýsla(Gögn.Nýtt("Kjósarsýsla"));
+            int iSýsla = Gögn.NýSýsla(Gögn.Nýtt("Kjósarsýsla"));
             int iHreppur = nýrHreppur(Gögn.Nýtt("Kjósarhreppur"), iSýsla);
             cBær bær = new cBær();
             bær.heiti = Gögn.Nýtt("Reynivellir");
@@ -257,8 +252,8 @@ namespace ClassLibrary.Tests
         [Fact]
         public void R5_BaeirSyslnaOgHreppaMedHeimild()
         {
-            int iSýsla1 = nýSýsla(Gögn.Nýtt("Sýsla"));
-            int iSýsla2 = nýSýsla(Gögn.Nýtt("Sýsla"));
+            int iSýsla1 = Gögn.NýSýsla(Gögn.Nýtt("Sýsla"));
+            int iSýsla2 = Gögn.NýSýsla(Gögn.Nýtt("Sýsla"));
             int iHreppur1 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla1);
             int iHreppur2 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla2);
             cBær bær1 = new cBær { heiti = Gögn.Nýtt("Bær"), sýsluID = iSýsla1, hreppaID = iHreppur1 };

@@ -8,11 +8,6 @@ namespace ClassLibrary.Tests
 {
     public class VefurTests
     {
-        private static int[] idListi(DataTable dtbTafla)
-        {
-            return dtbTafla.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["id"])).ToArray();
-        }
-
         // Færsla sett beint í vefgrunninn, með id nýrrar færslu í aðalgrunni
         private static cVefur vefFærsla(int iBók, string strBók, string strDags, string strInntak, int iTegund)
         {
@@ -46,7 +41,7 @@ namespace ClassLibrary.Tests
             vefur.VistaBok("prófari", bok);
             Assert.Equal(bok.heiti, Gögn.Vefur.LoadString("SELECT heiti FROM domabaekur WHERE id=" + bok.id));
 
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'Árnessýsla'");
+            int iSýsla = Gögn.NýSýsla("Árnessýsla");
             cDómabókafærsla færsla = new cDómabókafærsla { dómabók = bok.id, dagsetning = "03.05.1801", inntakMáls = "Landamerki" };
             færsla.Vista("prófari", "W1");
             færsla.vistaSýslur(Gögn.Idtafla(iSýsla));
@@ -98,7 +93,7 @@ namespace ClassLibrary.Tests
         public void B3_MerkjaBokFyrirVefIBadumGrunnum()
         {
             cDómabók bok = birtBók(1);
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'Sýsla'");
+            int iSýsla = Gögn.NýSýsla("Sýsla");
             cVefur.skraSysluDomabok(bok.id, iSýsla);
             cDómabók.merkjaVefur(0, bok.id);
             Assert.Equal(0, new cDómabók(bok.id).vefur);
@@ -106,7 +101,7 @@ namespace ClassLibrary.Tests
 
             cDómabók.merkjaVefur(1, bok.id);
             Assert.Equal(1, new cDómabók(bok.id).vefur);
-            Assert.Equal(new[] { bok.id }, idListi(cVefur.sækjaDómabækur(iSýsla)));
+            Assert.Equal(new[] { bok.id }, Gögn.IdListi(cVefur.sækjaDómabækur(iSýsla)));
         }
 
         private static int[] ítarleg(string strOrð = "", int iSýsla = 0, int iBók = 0, int iHreppur = 0, string strFrá = "", string strTil = "",
@@ -114,7 +109,7 @@ namespace ClassLibrary.Tests
         {
             DataTable dtbNiðurstöður = cVefur.itarlegLeit(strOrð, iSýsla, iBók, iHreppur, strFrá, strTil, iTegund, iOrð, strÍ, 0, 1000000);
             Assert.Equal(dtbNiðurstöður.Rows.Count, cVefur.itarlegLeitCount(strOrð, iSýsla, iBók, iHreppur, strFrá, strTil, iTegund, iOrð, strÍ));
-            return idListi(dtbNiðurstöður);
+            return Gögn.IdListi(dtbNiðurstöður);
         }
 
         [Fact]
@@ -122,7 +117,7 @@ namespace ClassLibrary.Tests
         {
             int iBók = Gögn.NýBók();
             string strTákn = "vefleit" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'Sýsla'");
+            int iSýsla = Gögn.NýSýsla("Sýsla");
             int iHreppur = Gögn.Skrá(Gögn.Aðal, "hreppalisti", "heiti", "'Hreppur'");
             int iTegund = Gögn.Skrá(Gögn.Aðal, "tegundir_mala", "heiti", "'Tegund'");
             int iOrð = Gögn.Skrá(Gögn.Aðal, "atridisord", "heiti", "'Orð'");
@@ -132,14 +127,14 @@ namespace ClassLibrary.Tests
             a.vistaAtriðisorð(Gögn.Idtafla(iOrð));
             cVefur b = vefFærsla(iBók, "Bók", "1705-08-01", "Þjófnaður", 0);
 
-            Assert.Equal(new[] { a.id }, idListi(cVefur.leit(strTákn, 0, 10)));
+            Assert.Equal(new[] { a.id }, Gögn.IdListi(cVefur.leit(strTákn, 0, 10)));
             Assert.Equal(1, cVefur.leitCount(strTákn));
 
             // Engin skilyrði og síður
             Assert.Equal(Gögn.Vefur.LoadInt("SELECT count(*) FROM domabokafaerslur"), ítarleg().Length);
             Assert.Equal(2, cVefur.itarlegLeit("", 0, 0, 0, "", "", 0, 0, "", 0, 2).Rows.Count);
-            Assert.Equal(new[] { a.id }, idListi(cVefur.itarlegLeit("", 0, iBók, 0, "", "", 0, 0, "", 0, 1)));
-            Assert.Equal(new[] { b.id }, idListi(cVefur.itarlegLeit("", 0, iBók, 0, "", "", 0, 0, "", 1, 1)));
+            Assert.Equal(new[] { a.id }, Gögn.IdListi(cVefur.itarlegLeit("", 0, iBók, 0, "", "", 0, 0, "", 0, 1)));
+            Assert.Equal(new[] { b.id }, Gögn.IdListi(cVefur.itarlegLeit("", 0, iBók, 0, "", "", 0, 0, "", 1, 1)));
 
             // Hvert skilyrði eitt og sér
             Assert.Equal(new[] { a.id }, ítarleg(iSýsla: iSýsla));
@@ -178,21 +173,21 @@ namespace ClassLibrary.Tests
             DataRow dtrBók = cVefur.sækjaVefur().Select("id=" + bok.id)[0];
             Assert.Equal(bok.heiti, dtrBók["heiti"]);
             Assert.Equal(2, Convert.ToInt32(dtrBók["fjoldi"]));
-            Assert.Equal(new[] { fyrri.id, seinni.id }, idListi(cVefur.sækjaFærslurBókar(bok.id)));
-            Assert.Contains(iSýsla, idListi(cVefur.sækjaSyslur()));
-            Assert.Contains(iSýsla, idListi(cVefur.sækjaBaekurSyslu(iSýsla)));
-            Assert.Equal(new[] { bok.id }, idListi(cVefur.sækjaDómabækur(iSýsla)));
+            Assert.Equal(new[] { fyrri.id, seinni.id }, Gögn.IdListi(cVefur.sækjaFærslurBókar(bok.id)));
+            Assert.Contains(iSýsla, Gögn.IdListi(cVefur.sækjaSyslur()));
+            Assert.Contains(iSýsla, Gögn.IdListi(cVefur.sækjaBaekurSyslu(iSýsla)));
+            Assert.Equal(new[] { bok.id }, Gögn.IdListi(cVefur.sækjaDómabækur(iSýsla)));
             Assert.Equal(iSýsla, cVefur.finnaSysluBokar(bok.id));
-            Assert.Contains(bok.id, idListi(cVefur.sækjaAllarDómabækur()));
+            Assert.Contains(bok.id, Gögn.IdListi(cVefur.sækjaAllarDómabækur()));
 
             DataTable dtbHreppar = cVefur.SækjaHreppi(iSýsla);
-            Assert.Equal(new[] { iHreppur }, idListi(dtbHreppar));
+            Assert.Equal(new[] { iHreppur }, Gögn.IdListi(dtbHreppar));
             Assert.Equal(Gögn.Vefur.LoadString("SELECT heiti FROM syslulisti WHERE id=" + iSýsla), dtbHreppar.Rows[0]["sysluheiti"]);
-            Assert.Contains(iHreppur, idListi(cVefur.SækjaAllaHreppi()));
-            Assert.Contains(iTegund, idListi(cVefur.sækjaAllarTegundirMála()));
+            Assert.Contains(iHreppur, Gögn.IdListi(cVefur.SækjaAllaHreppi()));
+            Assert.Contains(iTegund, Gögn.IdListi(cVefur.sækjaAllarTegundirMála()));
             DataTable dtbOrð = cVefur.sækjaAtriðisorð(iTegund);
             Assert.Equal("Orð - (" + strTegund + ")", dtbOrð.Rows[0]["valtexti"]);
-            Assert.Contains(iOrð, idListi(cVefur.sækjaAtriðisorð()));
+            Assert.Contains(iOrð, Gögn.IdListi(cVefur.sækjaAtriðisorð()));
         }
 
         [Fact]
@@ -207,7 +202,7 @@ namespace ClassLibrary.Tests
             Assert.Equal("GS-1'2", cVefur.sækjaTengslBokarViðGeymsluskrá(bok.id));
             Assert.Contains(bok.heiti, cVefur.sækjaBæekurTengdarGeymsluskrá());
 
-            int iSýsla = Gögn.Skrá(Gögn.Aðal, "syslulisti", "heiti", "'Sýsla'");
+            int iSýsla = Gögn.NýSýsla("Sýsla");
             cVefur.skraSysluDomabok(bok.id, iSýsla);
             Assert.Equal(iSýsla, cVefur.finnaSysluBokar(bok.id));
         }
