@@ -161,7 +161,9 @@ namespace ClassLibrary.Tests
         public void W3_SkodaVefafrit()
         {
             cDómabók bok = birtBók(1);
-            int iSýsla = Gögn.Skrá(Gögn.Vefur, "syslulisti", "heiti", "'" + Gögn.Nýtt("Sýsla") + "'");
+            // Vefgrunnurinn er afrit: sýslan fær sama id og í aðalgrunni, eins og bækurnar í domabaekur_syslur
+            int iSýsla = Gögn.NýSýsla("Sýsla");
+            Gögn.Vefur.ExecuteSQL(string.Format("INSERT INTO syslulisti (id, heiti) VALUES ({0}, '{1}')", iSýsla, Gögn.Nýtt("Sýsla")));
             int iHreppur = Gögn.Skrá(Gögn.Vefur, "hreppalisti", "heiti, sysla", "'Hreppur', " + iSýsla);
             string strTegund = Gögn.Nýtt("Tegund");
             int iTegund = Gögn.Skrá(Gögn.Vefur, "tegundir_mala", "heiti", "'" + strTegund + "'");
