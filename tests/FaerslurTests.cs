@@ -159,8 +159,10 @@ namespace ClassLibrary.Tests
             gamli.Vista();
             cBær nýi = new cBær { heiti = Gögn.Nýtt("Brekka") };
             nýi.Vista();
+            cTegundMáls tegund = new cTegundMáls { heiti = Gögn.Nýtt("Landamerkjamál") };
+            tegund.Vista();
 
-            cDómabókafærsla færsla = new cDómabókafærsla { dómabók = Gögn.NýBók(), dagsetning = "01.02.1803", þinghaldsstaður = fyrri.id };
+            cDómabókafærsla færsla = new cDómabókafærsla { dómabók = Gögn.NýBók(), dagsetning = "01.02.1803", þinghaldsstaður = fyrri.id, tegundMáls = tegund.id };
             færsla.Vista("prófari", "E7");
             færsla.vistaBæji(Gögn.Idtafla(gamli.id));
 
@@ -177,6 +179,7 @@ namespace ClassLibrary.Tests
             DataTable dtbÁBæ = cBær.LeitaAdFærslumEftirBæjum(nýi.id);
             Assert.Equal(færsla.id, Convert.ToInt32(dtbÁBæ.Rows[0]["Færsla"]));
             Assert.Equal(nýi.heiti, dtbÁBæ.Rows[0]["bæir"]);
+            Assert.Equal(tegund.heiti, dtbÁBæ.Rows[0]["TegundMáls"]);
         }
     }
 }

@@ -56,6 +56,8 @@ namespace ClassLibrary.Tests
 
             innskráður.sækjaNotanda(notandi.NotendaNafn, "rangt");
             Assert.Equal("", innskráður.ID);
+            innskráður.sækjaNotanda(notandi.NotendaNafn, "LEYNIORÐ");
+            Assert.Equal("", innskráður.ID);
             Assert.Equal("", innskráður.FulltNafn);
 
             cNotendur eftirID = new cNotendur();

@@ -37,7 +37,9 @@ namespace ClassLibrary.Tests
             Assert.Equal(0, cVefur.sækjaDómabók(bok.id));
             vefur.VistaBok("prófari", bok);
             Assert.Equal(bok.id, cVefur.sækjaDómabók(bok.id));
+            Assert.Equal(bok.auðkenni, Gögn.Vefur.LoadString("SELECT auðkenni FROM domabaekur WHERE id=" + bok.id));
             bok.heiti = Gögn.Nýtt("Breytt heiti");
+            bok.auðkenni = Gögn.Nýtt("AUÐ");
             vefur.VistaBok("prófari", bok);
             Assert.Equal(bok.heiti, Gögn.Vefur.LoadString("SELECT heiti FROM domabaekur WHERE id=" + bok.id));
 
@@ -70,6 +72,7 @@ namespace ClassLibrary.Tests
             Assert.Equal("1801-05-03", sótt.dagsetning);
             Assert.Equal("Árnessýsla", sótt.syslur);
             Assert.Equal("Landamerki", sótt.inntakMáls);
+            Assert.Equal(bok.auðkenni, sótt.auðkenni);
 
             string strTengsl = "SELECT count(*) FROM {0} WHERE domabokafaersla=" + færsla.id;
             string[] aTöflur = { "domabokafaerslur_syslur", "domabokafaerslur_hreppir", "domabokafaerslur_baeir", "domabokafaerslur_atridisord" };

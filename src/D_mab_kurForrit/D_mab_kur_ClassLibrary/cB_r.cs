@@ -225,7 +225,7 @@ namespace ClassLibrary
                     "t1.athugasemdir, " +
                     "(select heiti from thinghaldsstadir where id=t1.thinghaldsstadur) AS Þinghaldsstaður, " +
                     "(select heiti from tegundir_thinga where id=t1.tegund_things) AS Tegundþings, " +
-                    "(select heiti from tegundir_thinga where id=t1.tegund_things) AS Tegundþings, " +
+                    "(select heiti from tegundir_mala where id=t1.tegund_mals) AS TegundMáls, " +
                     "t1.dags_skraning AS Skráð, " +
                     "(select nafn from notendalisti where t1.skrad_af=id) AS Skrásetjari " +
                     "FROM domabokafaerslur AS t1 INNER JOIN domabokafaerslur_baeir AS t2 ON t1.id = t2.domabokafaersla where t2.baer = {0}", iBærID);

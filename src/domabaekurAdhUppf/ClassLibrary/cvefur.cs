@@ -754,15 +754,15 @@ namespace ClassLibrary
             if (sækjaDómabók(bok.id) > 0)
             { //Skoðun hvort færsla sé til
 
-                string strSQL = String.Format("UPDATE domabaekur SET skjalamark='{0}', artimabil='{1}', heiti='{2}', lysing='{3}', gatun={4} WHERE id='{5}' LIMIT 1", hreinsaSQL(bok.skjalamark), hreinsaSQL(bok.ártímabil), hreinsaSQL(bok.heiti), hreinsaSQL(bok.lýsing), bok.gátun, bok.id);
+                string strSQL = String.Format("UPDATE domabaekur SET skjalamark='{0}', artimabil='{1}', heiti='{2}', lysing='{3}', gatun={4}, auðkenni='{6}' WHERE id='{5}' LIMIT 1", hreinsaSQL(bok.skjalamark), hreinsaSQL(bok.ártímabil), hreinsaSQL(bok.heiti), hreinsaSQL(bok.lýsing), bok.gátun, bok.id, hreinsaSQL(bok.auðkenni));
 
                 m_tenging.ExecuteSQL(strSQL);
             }
             else
             {
-                string strSQL = string.Format("INSERT INTO domabaekur (id,skjalamark,heiti, artimabil,lysing,hver_skradi,dags_skraning,gatun,vefur) VALUES ({0}, '{1}','{2}','{3}','{4}','{5}','{6}',{7},{8})",
+                string strSQL = string.Format("INSERT INTO domabaekur (id,skjalamark,heiti, artimabil,lysing,hver_skradi,dags_skraning,gatun,vefur,auðkenni) VALUES ({0}, '{1}','{2}','{3}','{4}','{5}','{6}',{7},{8},'{9}')",
                         bok.id, hreinsaSQL(bok.skjalamark), hreinsaSQL(bok.heiti), hreinsaSQL(bok.ártímabil), hreinsaSQL(bok.lýsing),
-                        hreinsaSQL(bok.hverSkráði), String.Format("{0}-{1}-{2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day), bok.gátun, bok.vefur);
+                        hreinsaSQL(bok.hverSkráði), String.Format("{0}-{1}-{2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day), bok.gátun, bok.vefur, hreinsaSQL(bok.auðkenni));
 
                 m_tenging.ExecuteSQL(strSQL);
                 id = m_tenging.LoadInt("SELECT MAX(id) FROM domabaekur");
