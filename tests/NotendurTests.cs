@@ -56,9 +56,9 @@ namespace ClassLibrary.Tests
 
             innskráður.sækjaNotanda(notandi.NotendaNafn, "rangt");
             Assert.Equal("", innskráður.ID);
+            Assert.Equal("", innskráður.FulltNafn);
             innskráður.sækjaNotanda(notandi.NotendaNafn, "LEYNIORÐ");
             Assert.Equal("", innskráður.ID);
-            Assert.Equal("", innskráður.FulltNafn);
 
             cNotendur eftirID = new cNotendur();
             eftirID.sækjaNotanda(notandi.ID);

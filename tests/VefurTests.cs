@@ -166,7 +166,7 @@ namespace ClassLibrary.Tests
             cDómabók bok = birtBók(1);
             // Vefgrunnurinn er afrit: sýslan fær sama id og í aðalgrunni, eins og bækurnar í domabaekur_syslur
             int iSýsla = Gögn.NýSýsla("Sýsla");
-            Gögn.Vefur.ExecuteSQL(string.Format("INSERT INTO syslulisti (id, heiti) VALUES ({0}, '{1}')", iSýsla, Gögn.Nýtt("Sýsla")));
+            Gögn.Skrá(Gögn.Vefur, "syslulisti", "id, heiti", iSýsla + ", '" + Gögn.Nýtt("Sýsla") + "'");
             int iHreppur = Gögn.Skrá(Gögn.Vefur, "hreppalisti", "heiti, sysla", "'Hreppur', " + iSýsla);
             string strTegund = Gögn.Nýtt("Tegund");
             int iTegund = Gögn.Skrá(Gögn.Vefur, "tegundir_mala", "heiti", "'" + strTegund + "'");
