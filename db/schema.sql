@@ -114,10 +114,11 @@ CREATE TABLE IF NOT EXISTS soknalisti (
   heiti VARCHAR(255) NOT NULL DEFAULT ''
 );
 
+-- sysla, hreppur og sokn mega vera NULL, eins og leitirnar í cHreppur og cBær gera ráð fyrir
 CREATE TABLE IF NOT EXISTS hreppalisti (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   heiti VARCHAR(255) NOT NULL DEFAULT '',
-  sysla INT NOT NULL DEFAULT 0
+  sysla INT DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS baejaheimildir (
@@ -128,9 +129,9 @@ CREATE TABLE IF NOT EXISTS baejaheimildir (
 CREATE TABLE IF NOT EXISTS baejalisti (
   id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   heiti VARCHAR(255) NOT NULL DEFAULT '',
-  hreppur INT NOT NULL DEFAULT 0,
-  sysla INT NOT NULL DEFAULT 0,
-  sokn INT NOT NULL DEFAULT 0,
+  hreppur INT DEFAULT 0,
+  sysla INT DEFAULT 0,
+  sokn INT DEFAULT 0,
   heimild INT NOT NULL DEFAULT 0
 );
 

@@ -64,6 +64,8 @@ namespace ClassLibrary.Tests
             int iHreppur2 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla2);
             int iHreppur3 = nýrHreppur(Gögn.Nýtt("Hreppur"), iSýsla3);
             int iÁnSýslu = nýrHreppur(Gögn.Nýtt("Hreppur"), 0);
+            int iNullSýsla = Gögn.Skrá(Gögn.Aðal, "hreppalisti", "heiti, sysla", "'Hreppur', NULL");
+            Assert.Equal(0, new cHreppur(iNullSýsla).sýslaID);
 
             DataTable dtbAllir = cHreppur.SækjaHreppi(Gögn.Idtafla());
             Assert.True(hefur(dtbAllir, iHreppur1) && hefur(dtbAllir, iHreppur3));
@@ -247,6 +249,9 @@ namespace ClassLibrary.Tests
 
             bær.Eyða();
             Assert.Equal(0, new cBær(bær.id).id);
+
+            int iÁnStaðar = Gögn.Skrá(Gögn.Aðal, "baejalisti", "heiti, hreppur, sysla, sokn", "'Bær', NULL, NULL, NULL");
+            Assert.Equal(0, new cBær(iÁnStaðar).sýsluID);
         }
 
         [Fact]

@@ -109,6 +109,7 @@ namespace ClassLibrary.Tests
         [InlineData("1111111111", false)]
         [InlineData("120345303", false)]
         [InlineData("1203453049", false)]
+        [InlineData("12034a3039", false)]
         public void U5_KennitoluTekk(string strKennitala, bool bRétt)
         {
             Assert.Equal(bRétt, new cVilluPuki().kenniToluTekk(strKennitala));

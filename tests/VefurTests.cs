@@ -14,7 +14,7 @@ namespace ClassLibrary.Tests
             cVefur færsla = new cVefur
             {
                 id = Gögn.Skrá(Gögn.Aðal, "domabokafaerslur", "domabok", iBók.ToString()),
-                dómabókID = iBók, dómabok = strBók, dagsetning = strDags, inntakMáls = strInntak, tegundMálsID = iTegund
+                dómabókID = iBók, dómabok = strBók, dagsetning = strDags, inntakMáls = strInntak, tegundMálsID = iTegund, auðkenni = "AUÐ"
             };
             færsla.vistaVef();
             return færsla;
@@ -35,7 +35,9 @@ namespace ClassLibrary.Tests
             bok.Vista("prófari", "prófsett");
             cVefur vefur = new cVefur();
             Assert.Equal(0, cVefur.sækjaDómabók(bok.id));
+            birtBók(0);
             vefur.VistaBok("prófari", bok);
+            Assert.Equal(bok.id, vefur.id);
             Assert.Equal(bok.id, cVefur.sækjaDómabók(bok.id));
             Assert.Equal(bok.auðkenni, Gögn.Vefur.LoadString("SELECT auðkenni FROM domabaekur WHERE id=" + bok.id));
             bok.heiti = Gögn.Nýtt("Breytt heiti");
@@ -129,6 +131,7 @@ namespace ClassLibrary.Tests
             a.vistaHreppi(Gögn.Idtafla(iHreppur));
             a.vistaAtriðisorð(Gögn.Idtafla(iOrð));
             cVefur b = vefFærsla(iBók, "Bók", "1705-08-01", "Þjófnaður", 0);
+            new cVefur { id = Gögn.Skrá(Gögn.Aðal, "domabokafaerslur", "domabok", "0"), athugasemdir = strTákn }.vistaVef();
 
             Assert.Equal(new[] { a.id }, Gögn.IdListi(cVefur.leit(strTákn, 0, 10)));
             Assert.Equal(1, cVefur.leitCount(strTákn));
@@ -224,8 +227,8 @@ namespace ClassLibrary.Tests
 
             cVefur.vistaAfrit(strAuðkenni, "Afrit á filmu");
 
-            Assert.Equal("Afrit á filmu", cVefur.sækjaAfrit(strAuðkenni).Trim());
-            Assert.Equal("Afrit á filmu", innri.LoadString(string.Format("SELECT tilvist_afrita FROM `skráningar` WHERE auðkenni='{0}'", strAuðkenni)).Trim());
+            Assert.Equal("Afrit á filmu", cVefur.sækjaAfrit(strAuðkenni));
+            Assert.Equal("Afrit á filmu", innri.LoadString(string.Format("SELECT tilvist_afrita FROM `skráningar` WHERE auðkenni='{0}'", strAuðkenni)));
         }
     }
 }

@@ -46,7 +46,7 @@ namespace ClassLibrary
             {
                 id = Convert.ToInt32(dtbHreppur.Rows[0]["id"]);
                 heiti = Convert.ToString(dtbHreppur.Rows[0]["heiti"]);
-                sýslaID = Convert.ToInt32(dtbHreppur.Rows[0]["sysla"]);               
+                sýslaID = dtbHreppur.Rows[0]["sysla"] is System.DBNull ? 0 : Convert.ToInt32(dtbHreppur.Rows[0]["sysla"]);               
             }               
             else
                 hreinsaHlut();

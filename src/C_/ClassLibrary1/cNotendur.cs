@@ -212,7 +212,7 @@ namespace ClassLibrary
                 {
                     OdbcSkipun.ExecuteNonQuery();
                 }
-                catch
+                catch (OdbcException odbcVilla) when (odbcVilla.Errors[0].NativeError == 1062)
                 {
                     RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_leit", m_strSíðastaLeit, OdbcType.VarChar);
                     RD = m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);

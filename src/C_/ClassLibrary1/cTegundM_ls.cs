@@ -133,19 +133,14 @@ namespace ClassLibrary
                 //INSERT INTO
                 string strSQL = string.Format("INSERT INTO tegundir_mala (heiti) VALUES ('{0}')", hreinsaTexta(heiti));
                 m_tenging.ExecuteSQL(strSQL);
-                id = m_tenging.LoadInt("SELECT MAX(id) FROM tegundir_mala");
+                id = m_tenging.LoadInt("SELECT LAST_INSERT_ID()");
             }
         }
 
         public void BreytaAtriðisorði()
         {
-            try
-            {
-                string strSQL = string.Format("UPDATE atridisord  set heiti ='{0}' WHERE id = {1}", hreinsaTexta(heiti), id);
-                m_tenging.ExecuteSQL(strSQL);
-            }
-            catch 
-            { }
+            string strSQL = string.Format("UPDATE atridisord  set heiti ='{0}' WHERE id = {1}", hreinsaTexta(heiti), id);
+            m_tenging.ExecuteSQL(strSQL);
         }
 
         public void EyðaTegundMáls()
@@ -158,24 +153,14 @@ namespace ClassLibrary
 
         public void EyðaAtridisOrðum()
         {
-            try
-            {
-                string strSQL = string.Format("DELETE FROM atridisord WHERE id = {0}", id);
-                m_tenging.ExecuteSQL(strSQL);
-            }
-            catch
-            { }
+            string strSQL = string.Format("DELETE FROM atridisord WHERE id = {0}", id);
+            m_tenging.ExecuteSQL(strSQL);
         }
 
         public void VistaAtriðsorð()
         {
-            try
-            {
-                string strSQL = string.Format("INSERT INTO atridisord (tegund_mals, heiti) VALUES ({0},'{1}')", id, hreinsaTexta(heiti));
-                m_tenging.ExecuteSQL(strSQL);
-            }
-            catch
-            { }
+            string strSQL = string.Format("INSERT INTO atridisord (tegund_mals, heiti) VALUES ({0},'{1}')", id, hreinsaTexta(heiti));
+            m_tenging.ExecuteSQL(strSQL);
         }
     }
 }

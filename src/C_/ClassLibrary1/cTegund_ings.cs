@@ -86,7 +86,7 @@ namespace ClassLibrary
                 //INSERT INTO
                 string strSQL = string.Format("INSERT INTO tegundir_thinga (id, heiti, lysing, athugasemdir) VALUES ({0},'{1}','{2}','{3}')", id, hreinsaTexta(heiti), hreinsaTexta(lýsing), hreinsaTexta(athugasemdir));
                 m_tenging.ExecuteSQL(strSQL);
-                id = m_tenging.LoadInt("SELECT MAX(id) FROM tegundir_thinga");
+                id = m_tenging.LoadInt("SELECT LAST_INSERT_ID()");
             }
         }
 

@@ -79,7 +79,7 @@ namespace ClassLibrary
                         String.Format("INSERT INTO atridisord (id, tegund_mals, heiti) VALUES ({0},{1},'{2}')", 
                             this.id, this.tegundMáls, textiÍSQL(this.heiti));                  
                     m_tenging.ExecuteSQL(sSQLStrengur); 
-                    this.id = m_tenging.LoadInt("SELECT MAX(id) FROM atridisord"); 
+                    this.id = m_tenging.LoadInt("SELECT LAST_INSERT_ID()"); 
                 }
             }
         #endregion

@@ -49,9 +49,9 @@ namespace ClassLibrary
                 {
                     this.id = System.Convert.ToInt32(dtbBæjalisti.Rows[0]["id"]); 
                     this.heiti = System.Convert.ToString(dtbBæjalisti.Rows[0]["heiti"]); 
-                    this.hreppaID = System.Convert.ToInt32(dtbBæjalisti.Rows[0]["hreppur"]); 
-                    this.sýsluID = System.Convert.ToInt32(dtbBæjalisti.Rows[0]["sysla"]); 
-                    this.sóknarID = System.Convert.ToInt32(dtbBæjalisti.Rows[0]["sokn"]); 
+                    this.hreppaID = dtbBæjalisti.Rows[0]["hreppur"] is System.DBNull ? 0 : System.Convert.ToInt32(dtbBæjalisti.Rows[0]["hreppur"]); 
+                    this.sýsluID = dtbBæjalisti.Rows[0]["sysla"] is System.DBNull ? 0 : System.Convert.ToInt32(dtbBæjalisti.Rows[0]["sysla"]); 
+                    this.sóknarID = dtbBæjalisti.Rows[0]["sokn"] is System.DBNull ? 0 : System.Convert.ToInt32(dtbBæjalisti.Rows[0]["sokn"]); 
                     this.heimild = System.Convert.ToString(dtbBæjalisti.Rows[0]["heimild"]); 
                 }
                 else
@@ -73,7 +73,7 @@ namespace ClassLibrary
                             "VALUES ('{0}',{1},{2},{3},(SELECT id from baejaheimildir WHERE heiti='Viðbótarlisti'))", 
                             textiÍSQL(this.heiti), this.hreppaID, this.sýsluID, this.sóknarID);                  
                     m_tenging.ExecuteSQL(sSQLStrengur); 
-                    this.id = m_tenging.LoadInt("SELECT MAX(id) FROM baejalisti"); 
+                    this.id = m_tenging.LoadInt("SELECT LAST_INSERT_ID()"); 
                 }
             }
             public void Eyða() 

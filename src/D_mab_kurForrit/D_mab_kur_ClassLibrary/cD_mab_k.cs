@@ -157,7 +157,7 @@ namespace ClassLibrary
                     System.DateTime.Now.Year + "-" + System.DateTime.Now.Month.ToString() + "-" + 
                     System.DateTime.Now.Day.ToString(), this.gátun, this.vefur, textiÍSQL(strDomSatt), textiÍSQL(this.auðkenni));
                 m_tenging.ExecuteSQL(sSQLStrengur);
-                this.id = m_tenging.LoadInt("SELECT MAX(id) FROM domabaekur");
+                this.id = m_tenging.LoadInt("SELECT LAST_INSERT_ID()");
 
 
             }

@@ -115,7 +115,7 @@ namespace ClassLibrary
                                               hreinsaSQL(heiti), hreppurID, sýslaID, hreinsaSQL(lýsing), hreinsaSQL(skráðAf));
            
                 m_tenging.ExecuteSQL(strSQL);
-                id = m_tenging.LoadInt("SELECT MAX(id) FROM thinghaldsstadir");
+                id = m_tenging.LoadInt("SELECT LAST_INSERT_ID()");
             }
         }
 

@@ -115,17 +115,9 @@ namespace ClassLibrary
         /// </summary>
         public void vistaVef()
         {
-            dagsetning = hreinsaSQL(dagsetning);
-            blaðsíðutal = hreinsaSQL(blaðsíðutal);
-            málsaðilar = hreinsaSQL(málsaðilar);
-            heitiSvæðis = hreinsaSQL(heitiSvæðis);
-            inntakMáls = hreinsaSQL(inntakMáls);
-            athugasemdir = hreinsaSQL(athugasemdir);
-            tengdGögn = hreinsaSQL(tengdGögn);
-
             if (!erFaerslaTil(id))
             {
-                String strSQL = String.Format("INSERT INTO domabokafaerslur(id, id_domabok, domabok, dagsetning, bladsidutal, thinghaldsstadur, thinghaldsstadurID, tegund_things, tegund_thingsID, tegund_mals, tegund_malsID, malsadilar, heiti_svaedis, inntak_mals, athugasemdir, tengd_gogn, syslur, hreppar, atridisord, baeir, myndir, skjalaskra) Values({0},{1},'{2}', '{3}', '{4}', '{5}', {6}, '{7}', {8}, '{9}', {10}, '{11}', '{12}', '{13}', '{14}', '{15}', '{16}', '{17}', '{18}', '{19}', '{20}', '{21}')", id, dómabókID, hreinsaSQL(dómabok), dagsetning, blaðsíðutal, hreinsaSQL(þinghaldsstaður), þinghaldsstaðurID, hreinsaSQL(tegundÞings), tegundÞingsID, hreinsaSQL(tegundMáls), tegundMálsID, málsaðilar, heitiSvæðis, inntakMáls, athugasemdir, tengdGögn, hreinsaSQL(syslur), hreinsaSQL(hreppar), hreinsaSQL(atridisord), hreinsaSQL(baeir), hreinsaSQL(myndir), hreinsaSQL(auðkenni));
+                String strSQL = String.Format("INSERT INTO domabokafaerslur(id, id_domabok, domabok, dagsetning, bladsidutal, thinghaldsstadur, thinghaldsstadurID, tegund_things, tegund_thingsID, tegund_mals, tegund_malsID, malsadilar, heiti_svaedis, inntak_mals, athugasemdir, tengd_gogn, syslur, hreppar, atridisord, baeir, myndir) Values({0},{1},'{2}', '{3}', '{4}', '{5}', {6}, '{7}', {8}, '{9}', {10}, '{11}', '{12}', '{13}', '{14}', '{15}', '{16}', '{17}', '{18}', '{19}', '{20}')", id, dómabókID, hreinsaSQL(dómabok), hreinsaSQL(dagsetning), hreinsaSQL(blaðsíðutal), hreinsaSQL(þinghaldsstaður), þinghaldsstaðurID, hreinsaSQL(tegundÞings), tegundÞingsID, hreinsaSQL(tegundMáls), tegundMálsID, hreinsaSQL(málsaðilar), hreinsaSQL(heitiSvæðis), hreinsaSQL(inntakMáls), hreinsaSQL(athugasemdir), hreinsaSQL(tengdGögn), hreinsaSQL(syslur), hreinsaSQL(hreppar), hreinsaSQL(atridisord), hreinsaSQL(baeir), hreinsaSQL(myndir));
 
                 m_tenging.ExecuteSQL(strSQL);
             }
@@ -331,7 +323,7 @@ namespace ClassLibrary
         /// </summary>
         public static int leitCount(string strLeitarorð)
         {
-            string strSQL = String.Format(@"SELECT count(*) FROM domabokafaerslur d where MATCH (`syslur`, `hreppar`, `tegund_things`,`thinghaldsstadur`, `atridisord`, d.`baeir`, `malsadilar`, `athugasemdir`, `inntak_mals`) AGAINST ('{0}' IN BOOLEAN MODE);", hreinsaSQL(strLeitarorð));
+            string strSQL = String.Format(@"SELECT count(*) FROM domabokafaerslur d where MATCH (`syslur`, `hreppar`, `tegund_things`,`thinghaldsstadur`, `atridisord`, d.`baeir`, `malsadilar`, `inntak_mals`) AGAINST ('{0}' IN BOOLEAN MODE);", hreinsaSQL(strLeitarorð));
 
             int iÚtkoma = m_tenging.LoadInt(strSQL);
 
@@ -765,7 +757,7 @@ namespace ClassLibrary
                         hreinsaSQL(bok.hverSkráði), String.Format("{0}-{1}-{2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day), bok.gátun, bok.vefur, hreinsaSQL(bok.auðkenni));
 
                 m_tenging.ExecuteSQL(strSQL);
-                id = m_tenging.LoadInt("SELECT MAX(id) FROM domabaekur");
+                id = bok.id;
             }
         }
 
@@ -873,7 +865,7 @@ namespace ClassLibrary
         /// <param name="strAfrit">Skýring afrita</param>
         public static void vistaAfrit(String strAuðkenni, String strAfrit)
         {
-            string strSQL = String.Format("update skráningar set tilvist_afrita = '{0} ' where auðkenni = '{1} ';", hreinsaSQL(strAfrit),hreinsaSQL(strAuðkenni));
+            string strSQL = String.Format("update skráningar set tilvist_afrita = '{0}' where auðkenni = '{1}';", hreinsaSQL(strAfrit),hreinsaSQL(strAuðkenni));
 
             m_tengingInnra.ExecuteSQL(strSQL);
             m_tengingYtra.ExecuteSQL(strSQL);

@@ -137,7 +137,7 @@ namespace ClassLibrary
             {
                 string strSql = "INSERT INTO domabokafaerslur (domabok, dagsetning, bladsidutal, thinghaldsstadur, tegund_things, tegund_mals, malsadilar, heiti_svaedis, inntak_mals, athugasemdir, tengd_gogn, dags_skraning, skraningarstada, skrad_af, domSatt) Values(?,?,?,?,?,?,?,?,?,?,?, SysDate() ,?,?,?)";
                 búaTilSkipun(strSql, dómabók, dagsetning, blaðsíðutal, þinghaldsstaður, tegundÞings, tegundMáls, málsaðilar, heitiSvæðis, inntakMáls, athugasemdir, tengdGögn, skráningarstaða, strNotandi, strDomSatt).ExecuteNonQuery();
-                object oId = búaTilSkipun("SELECT MAX(id) FROM domabokafaerslur WHERE skrad_af=?", strNotandi).ExecuteScalar();
+                object oId = búaTilSkipun("SELECT LAST_INSERT_ID()").ExecuteScalar();
                 id = (oId == null || Convert.IsDBNull(oId)) ? 0 : Convert.ToInt32(oId);
                 skráðAf = strNotandi;
             }
