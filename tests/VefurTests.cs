@@ -35,7 +35,7 @@ namespace ClassLibrary.Tests
             bok.Vista("prófari", "prófsett");
             cVefur vefur = new cVefur();
             Assert.Equal(0, cVefur.sækjaDómabók(bok.id));
-            birtBók(0);
+            birtBók(0); // nýrri bók þegar á vefnum: VistaBok á samt að skila id þessarar
             vefur.VistaBok("prófari", bok);
             Assert.Equal(bok.id, vefur.id);
             Assert.Equal(bok.id, cVefur.sækjaDómabók(bok.id));
@@ -131,6 +131,7 @@ namespace ClassLibrary.Tests
             a.vistaHreppi(Gögn.Idtafla(iHreppur));
             a.vistaAtriðisorð(Gögn.Idtafla(iOrð));
             cVefur b = vefFærsla(iBók, "Bók", "1705-08-01", "Þjófnaður", 0);
+            // Orðið aðeins í athugasemdum: hvorki leit né leitCount tekur það með
             new cVefur { id = Gögn.Skrá(Gögn.Aðal, "domabokafaerslur", "domabok", "0"), athugasemdir = strTákn }.vistaVef();
 
             Assert.Equal(new[] { a.id }, Gögn.IdListi(cVefur.leit(strTákn, 0, 10)));
