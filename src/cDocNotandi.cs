@@ -56,18 +56,16 @@ namespace ClassLibrary
 
                 odbcTMySQLCommand = new OdbcCommand(sql, odbcTMySQLConn);
 
-                OdbcParameter prmParam = null;
-
-                prmParam = CreateParameter(odbcTMySQLCommand, "id", notandi.ID, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "notendanafn", notandi.NotendaNafn, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "lykilord", notandi.LykilOrd, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "kennitala", notandi.Kennitala, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "nafn", notandi.FulltNafn, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Símar", notandi.Simi, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Netfang", notandi.NetFang, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Rettindi", notandi.Rettindi, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Virkur", notandi.Virkur, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "domSatt", notandi.domSatt, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "id", notandi.ID, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "notendanafn", notandi.NotendaNafn, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "lykilord", notandi.LykilOrd, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "kennitala", notandi.Kennitala, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "nafn", notandi.FulltNafn, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Símar", notandi.Simi, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Netfang", notandi.NetFang, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Rettindi", notandi.Rettindi, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Virkur", notandi.Virkur, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "domSatt", notandi.domSatt, OdbcType.VarChar);
                     
                 odbcTMySQLCommand.ExecuteNonQuery();
 
@@ -108,17 +106,15 @@ namespace ClassLibrary
 
                 odbcTMySQLCommand = new OdbcCommand(sql, odbcTMySQLConn);
 
-                OdbcParameter prmParam = null;
-
-                prmParam = CreateParameter(odbcTMySQLCommand, "notendanafn", notandi.NotendaNafn, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "lykilord", notandi.LykilOrd, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "kennitala", notandi.Kennitala, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "nafn", notandi.FulltNafn, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Símar", notandi.Simi, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Netfang", notandi.NetFang, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Rettindi", notandi.Rettindi, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "Virkur", notandi.Virkur, OdbcType.VarChar);
-                prmParam = CreateParameter(odbcTMySQLCommand, "id", notandi.ID, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "notendanafn", notandi.NotendaNafn, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "lykilord", notandi.LykilOrd, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "kennitala", notandi.Kennitala, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "nafn", notandi.FulltNafn, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Símar", notandi.Simi, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Netfang", notandi.NetFang, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Rettindi", notandi.Rettindi, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "Virkur", notandi.Virkur, OdbcType.VarChar);
+                CreateParameter(odbcTMySQLCommand, "id", notandi.ID, OdbcType.VarChar);
 
                 odbcTMySQLCommand.ExecuteNonQuery();
 

@@ -104,10 +104,8 @@ namespace ClassLibrary
             string strSql = String.Format("UPDATE domabokafaerslur SET thinghaldsstadur= {0} WHERE id= {1}", iÞingID, iDomaID);
 
             OdbcCommand odCommand = new OdbcCommand(strSql, m_tenging.OpenConnection());
-            OdbcParameter opPar = null;
-
-            opPar = m_tenging.CreateParameter(odCommand, "id", id, OdbcType.Int);
-            opPar = m_tenging.CreateParameter(odCommand, "thinghaldsstadur", þinghaldsstaður, OdbcType.Int);
+            m_tenging.CreateParameter(odCommand, "id", id, OdbcType.Int);
+            m_tenging.CreateParameter(odCommand, "thinghaldsstadur", þinghaldsstaður, OdbcType.Int);
 
             odCommand.ExecuteNonQuery();
         }
@@ -117,10 +115,8 @@ namespace ClassLibrary
             string strSql = String.Format("UPDATE domabokafaerslur_baeir SET baer= {0} WHERE domabokafaersla= {1} AND baer = {2}", iBærNew, iFærsluID, iBærOld);
 
             OdbcCommand odCommand = new OdbcCommand(strSql, m_tenging.OpenConnection());
-            OdbcParameter opPar = null;
-
-            opPar = m_tenging.CreateParameter(odCommand, "id", id, OdbcType.Int);
-            opPar = m_tenging.CreateParameter(odCommand, "thinghaldsstadur", þinghaldsstaður, OdbcType.Int);
+            m_tenging.CreateParameter(odCommand, "id", id, OdbcType.Int);
+            m_tenging.CreateParameter(odCommand, "thinghaldsstadur", þinghaldsstaður, OdbcType.Int);
 
             odCommand.ExecuteNonQuery();
         }
@@ -738,7 +734,7 @@ LEFT JOIN (notendalisti n) ON (n.id = d.skrad_af)
             try
             {
                 string strSql = "SELECT 'bla' regexp ?";
-                int iFjöldi = Convert.ToInt32(búaTilSkipun(strSql, strLeitartexti).ExecuteScalar());
+                búaTilSkipun(strSql, strLeitartexti).ExecuteScalar();
             }
             catch
             {
@@ -753,7 +749,7 @@ LEFT JOIN (notendalisti n) ON (n.id = d.skrad_af)
             try
             {
                 string strSql = "SELECT INSTR('bla',?)";
-                int iFjöldi = Convert.ToInt32(búaTilSkipun(strSql, strLeitartexti).ExecuteScalar());
+                búaTilSkipun(strSql, strLeitartexti).ExecuteScalar();
             }
             catch
             {

@@ -193,18 +193,16 @@ namespace ClassLibrary
 
             OdbcCommand OdbcSkipun = new OdbcCommand(strSQL, m_tenging.OpenConnection());
 
-            OdbcParameter RD = null;
-
-            RD = m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "notendanafn", m_strNotendanafn, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "lykilord", m_strLykilord, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "kennitala", m_strKennitala, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "nafn", m_strFulltNafn, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "simi", m_strSimi, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "netfang", m_strNetfang, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "rettindi", m_iRettindi, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "virkur", m_bVirkur, OdbcType.VarChar);
-            RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_skraning", m_iSíðastaSkráning, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "notendanafn", m_strNotendanafn, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "lykilord", m_strLykilord, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "kennitala", m_strKennitala, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "nafn", m_strFulltNafn, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "simi", m_strSimi, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "netfang", m_strNetfang, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "rettindi", m_iRettindi, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "virkur", m_bVirkur, OdbcType.VarChar);
+            m_tenging.CreateParameter(OdbcSkipun, "sidasta_skraning", m_iSíðastaSkráning, OdbcType.VarChar);
 
            try
             {
@@ -214,8 +212,8 @@ namespace ClassLibrary
                 }
                 catch (OdbcException odbcVilla) when (odbcVilla.Errors[0].NativeError == 1062)
                 {
-                    RD = m_tenging.CreateParameter(OdbcSkipun, "sidasta_leit", m_strSíðastaLeit, OdbcType.VarChar);
-                    RD = m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);
+                    m_tenging.CreateParameter(OdbcSkipun, "sidasta_leit", m_strSíðastaLeit, OdbcType.VarChar);
+                    m_tenging.CreateParameter(OdbcSkipun, "id", m_strID, OdbcType.VarChar);
                     OdbcSkipun.CommandText = "UPDATE notendalisti SET id=?, notendanafn=?, lykilord=?, kennitala=?, nafn=?, Simi=?, netfang=?, rettindi=?, virkur=?, sidasta_skraning=?, sidasta_leit=? WHERE id = ?";
                     OdbcSkipun.ExecuteNonQuery();
                 }
