@@ -132,9 +132,7 @@ namespace ClassLibrary
         {
             string sSQLStrengur =
                 String.Format("SELECT sysla FROM domabaekur_syslur d where domabok = {0};", iBok);
-            Int32 iSuðsysla = Convert.ToInt32(m_tenging.LoadInt(sSQLStrengur));
-
-            return iSuðsysla;
+            return m_tenging.LoadInt(sSQLStrengur);
         }
         public void Vista(string strNotandi, string strDomSatt)
         {
