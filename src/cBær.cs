@@ -231,25 +231,23 @@ namespace ClassLibrary
                     "FROM domabokafaerslur AS t1 INNER JOIN domabokafaerslur_baeir AS t2 ON t1.id = t2.domabokafaersla where t2.baer = {0}", iBærID);
                 DataTable dtbLeitarniðurstöður = m_tenging.LoadDataTable(sSQLStrengur,"Leitarniðurstöður");
 
-                int i = 0;
                 foreach (DataRow dtrLína in dtbLeitarniðurstöður.Rows)                                                
                 {
 
-                    int iFaersla = System.Convert.ToInt32((dtbLeitarniðurstöður.Rows[i]["Færsla"]));
-                    i++;
+                    int iFaersla = System.Convert.ToInt32(dtrLína["Færsla"]);
 
                     sSQLStrengur =
                        String.Format(
                         "SELECT (Select b.heiti from baejalisti b where b.id = d.baer) AS heiti FROM domabokafaerslur_baeir d where domabokafaersla = {0}", iFaersla);
                     DataTable dtbBaejaListi = m_tenging.LoadDataTable(sSQLStrengur, "Bæir");
 
-                    int ii = 0;
+                    int iBær = 0;
                     string[] strBaejaheiti = new string[dtbBaejaListi.Rows.Count];
 
-                    foreach (DataRow dtrLinaa in dtbBaejaListi.Rows)
+                    foreach (DataRow dtrBær in dtbBaejaListi.Rows)
                     {
-                        strBaejaheiti[ii] = dtbBaejaListi.Rows[ii]["heiti"].ToString();
-                        ii++;
+                        strBaejaheiti[iBær] = dtrBær["heiti"].ToString();
+                        iBær++;
                     }
 
                     string bæir = string.Join(", ",strBaejaheiti);

@@ -89,9 +89,9 @@ namespace ClassLibrary
 
             return m_tenging.LoadDataTable(sSQLStrengur, "Dómabókalisti");
         }
-        public static DataTable sækjaGátaðarDómabækur(int bGátað, string strDomsatt)
+        public static DataTable sækjaGátaðarDómabækur(int iGátað, string strDomsatt)
         {
-            string sSQLStrengur = String.Format("SELECT * FROM domabaekur WHERE gatun={0} and domSatt = '{1}' ORDER BY heiti", bGátað, textiÍSQL(strDomsatt));
+            string sSQLStrengur = String.Format("SELECT * FROM domabaekur WHERE gatun={0} and domSatt = '{1}' ORDER BY heiti", iGátað, textiÍSQL(strDomsatt));
             return m_tenging.LoadDataTable(sSQLStrengur, "Dómabókalisti");
         }
         //sækja dómabækur án tengingar við vef

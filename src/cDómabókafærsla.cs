@@ -367,10 +367,10 @@ FROM domabokafaerslur_baeir db, baejalisti b WHERE db.domabokafaersla={0} AND db
             búaTilSkipun(strSql, iFaersla, strMynd).ExecuteNonQuery();
         }
 
-        public static void VistaMyndir(int iFaearsla, string strMynd)
+        public static void VistaMyndir(int iFaersla, string strMynd)
         {
             string strSql = "INSERT INTO domabaekur_myndir SET faersla = ?, mynd = ?";
-            búaTilSkipun(strSql, iFaearsla, strMynd).ExecuteNonQuery();
+            búaTilSkipun(strSql, iFaersla, strMynd).ExecuteNonQuery();
         }
 
         public static void VistaDomsMal(string strHeiti)
