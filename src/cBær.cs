@@ -24,7 +24,7 @@ namespace ClassLibrary
             public cBær(int iBæjarID)
             {this.sækjaBæ(iBæjarID);}
         #endregion
-        #region Used Methods
+        #region Methods
             private static string textiÍSQL(string strTexti)
             {
                 if (strTexti == null)

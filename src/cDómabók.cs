@@ -30,7 +30,7 @@ namespace ClassLibrary
         { this.sækjaDómabók(iDómabókarID); }
         #endregion
 
-        #region Used Methods
+        #region Methods
         private static string textiÍSQL(string strTexti)
         {
             if (strTexti == null)
