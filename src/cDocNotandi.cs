@@ -70,13 +70,6 @@ namespace ClassLibrary
                 odbcTMySQLCommand.ExecuteNonQuery();
 
             }
-            catch (Exception)
-            {
-
-                throw;
-
-
-            }
             finally
             {
                 if (odbcTMySQLCommand != null)
@@ -85,12 +78,6 @@ namespace ClassLibrary
                 if (odbcTMySQLConn != null)
                     odbcTMySQLConn.Dispose();
             }
-
-            return;
-
-                
-
-
         }
 
          public void breytaNotanda(cNotendur notandi)
@@ -119,11 +106,6 @@ namespace ClassLibrary
                 odbcTMySQLCommand.ExecuteNonQuery();
 
              }
-            catch (Exception)
-             {
-
-                throw;
-            }
           finally
              {
                 if (odbcTMySQLCommand != null)
@@ -132,9 +114,6 @@ namespace ClassLibrary
                 if (odbcTMySQLConn != null)
                     odbcTMySQLConn.Dispose();
              }
-
-         return;
-
         }
 
 

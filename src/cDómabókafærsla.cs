@@ -777,7 +777,6 @@ LEFT JOIN (notendalisti n) ON (n.id = d.skrad_af)
             DateTime dtmDags;
             if (DateTime.TryParse(strDags, out dtmDags))
             {
-                dtmDags = DateTime.Parse(strDags);
                 return dtmDags.ToString("dd.MM.yyyy");
             }
             else

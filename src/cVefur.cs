@@ -221,22 +221,11 @@ namespace ClassLibrary
         /// <returns>True ef hún er til ellegar false</returns>
         public static bool erFaerslaTil(int iFaersla)
         {
-            int iFaersluID =0;
-            bool bTil = false;
-            
             string strSQL = String.Format("SELECT id FROM domabokafaerslur WHERE id={0};", iFaersla);
 
-            iFaersluID = m_tenging.LoadInt(strSQL);
+            int iFaersluID = m_tenging.LoadInt(strSQL);
 
-            if (iFaersluID == 0)
-            {
-                bTil = false;
-            }
-            else
-            {
-                bTil = true;
-            }
-            return bTil;
+            return iFaersluID != 0;
         }
         
         /// <summary>
@@ -472,7 +461,6 @@ namespace ClassLibrary
         /// </summary>
         public static int itarlegLeitCount(string strLeitarorð, int iSysla, int iDomabok, int iHreppur, string strArtalFra, string strArtalTil, int iTegundMals, int iAtridisOrd, string strLeitaI)
         {
-            int iÚtkoma;
             string strSQL = @"SELECT count(*) FROM domabokafaerslur d, domabokafaerslur_syslur sysl, domabokafaerslur_hreppir h, domabokafaerslur_atridisord a  WHERE";
             
             if (iSysla != 0)
@@ -596,7 +584,7 @@ namespace ClassLibrary
                 strSQL = strSQL.Replace("WHERE", "");
 
             }
-            iÚtkoma = m_tenging.LoadInt(strSQL);
+            int iÚtkoma = m_tenging.LoadInt(strSQL);
 
             return iÚtkoma;
         }
@@ -778,11 +766,9 @@ namespace ClassLibrary
         /// <returns>0 ef ekki til</returns>
         public static int sækjaDómabók(int iDómabókarID)
         {
-            int iHefurNúmer = 0;
-
             string strSQL = string.Format("SELECT id FROM domabaekur WHERE id={0}", iDómabókarID);
 
-            iHefurNúmer = m_tenging.LoadInt(strSQL);
+            int iHefurNúmer = m_tenging.LoadInt(strSQL);
 
             return iHefurNúmer;
         }
@@ -793,11 +779,9 @@ namespace ClassLibrary
         /// </summary>
         public static string sækjaBæekurTengdarGeymsluskrá()
         {
-            string strBækur = string.Empty;
-
             string strSQL = String.Format("SELECT group_concat(distinct domabok separator ' ') FROM domabaekurII.domabokafaerslur d where skjalaskra != '';");
 
-            strBækur = m_tenging.LoadString(strSQL);
+            string strBækur = m_tenging.LoadString(strSQL);
 
             return strBækur;
         }
@@ -808,11 +792,9 @@ namespace ClassLibrary
         /// <param name="bok">Dómabók</param>
         public static string sækjaTengslBokarViðGeymsluskrá(int bok)
         {
-            string strBækur = string.Empty;
-
             string strSQL = String.Format("SELECT distinct skjalaskra FROM domabaekurII.domabokafaerslur d where id_domabok =  {0};", bok);
 
-            strBækur = m_tenging.LoadString(strSQL);
+            string strBækur = m_tenging.LoadString(strSQL);
 
             return strBækur;
         }
@@ -849,11 +831,9 @@ namespace ClassLibrary
         /// <returns>Skýring afrita</returns>
         public static string sækjaAfrit(String strAuðkenni)
         {
-            String strTilvist = String.Empty;
-
             string strSQL = String.Format("SELECT tilvist_afrita FROM `skráningar` s where auðkenni = '{0}'; ", hreinsaSQL(strAuðkenni));
 
-            strTilvist = m_tengingYtra.LoadString(strSQL);
+            String strTilvist = m_tengingYtra.LoadString(strSQL);
             
             return strTilvist;
         }
